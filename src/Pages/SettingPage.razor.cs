@@ -113,7 +113,7 @@ namespace RaidRecord.WebUI.Pages
                     // example, (0, 0) is skipped and (-1, 0) is listed.
                     if (Math.Abs(_combatLoss) > 1e-9 || Math.Abs(_grossProfit) > 1e-9)
                     {
-                        _str += $"{record.Archive.ServerId} {I18N.WebUILocal.GrossProfit}: {_combatLoss:+0.00;-0.00;0.00}  {I18N.WebUILocal.GrossProfit}: {_grossProfit:+0.00;-0.00;0.00}\n";
+                        _str += $"{record.Archive.ServerId} {I18N.WebUILocal.CombatLoss}: {_combatLoss:+0.00;-0.00;0.00}  {I18N.WebUILocal.GrossProfit}: {_grossProfit:+0.00;-0.00;0.00}\n";
                     }
                 }
             }
