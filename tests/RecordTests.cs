@@ -69,9 +69,9 @@ public class RecordTests(ITestOutputHelper output)
             await info.InvokeAsync(() => info.FindComponents<MudNumericField<int>>().Last().Instance.ValueChanged.InvokeAsync(index));
             ModHost.Click(info, "确认");
         }
-        Assert.Equal(["Index 0", "Index 2"], info.FindAll(".mud-tab").Select(tab => tab.TextContent.Trim()));
+        info.WaitForAssertion(() => Assert.Equal(["Index 0", "Index 2"], info.FindAll(".mud-tab").Select(tab => tab.TextContent.Trim())));
         info.Find(".mud-tab button").Click();
-        Assert.Equal(["Index 2"], info.FindAll(".mud-tab").Select(tab => tab.TextContent.Trim()));
+        info.WaitForAssertion(() => Assert.Equal(["Index 2"], info.FindAll(".mud-tab").Select(tab => tab.TextContent.Trim())));
     }
 
     [Fact]
