@@ -17,8 +17,8 @@ public class I18N
     private readonly ModConfig _modConfig;
     private readonly DatabaseService _databaseService;
     private readonly string _folder;
-    private readonly Dictionary<string, WebUILocal> _webUILocals = [];
-    private readonly Dictionary<string, Dictionary<string, string>> _locales = [];
+    /// <summary>Each loaded language's texts and the server's locale table in it.</summary>
+    private readonly Dictionary<string, (WebUILocal WebUILocal, Dictionary<string, string> Locale)> _loaded = [];
     private string _currLang;
 
     public I18N(ModConfig modConfig, DatabaseService databaseService)
@@ -44,23 +44,18 @@ public class I18N
         get => _currLang;
         set
         {
-            if (!_webUILocals.TryGetValue(value, out var webUILocal))
+            if (!_loaded.TryGetValue(value, out var tables))
             {
-                webUILocal = JsonSerializer.Deserialize<WebUILocal>(File.ReadAllText(Path.Combine(_folder, $"{value}.json")))!;
-                _webUILocals[value] = webUILocal;
+                tables = (JsonSerializer.Deserialize<WebUILocal>(File.ReadAllText(Path.Combine(_folder, $"{value}.json")))!,
+                    _databaseService.GetLocale(value));
+                _loaded[value] = tables;
             }
-            if (!_locales.TryGetValue(value, out var locale))
-            {
-                locale = _databaseService.GetLocale(value);
-                _locales[value] = locale;
-            }
-            (WebUILocal, Locale, _currLang) = (webUILocal, locale, value);
+            (WebUILocal, Locale, _currLang) = (tables.WebUILocal, tables.Locale, value);
             if (_modConfig.Configs.AutoUnloadOtherLang)
             {
-                foreach (var other in _webUILocals.Keys.Union(_locales.Keys).Where(lang => lang != value).ToList())
+                foreach (var other in _loaded.Keys.Where(lang => lang != value).ToList())
                 {
-                    _webUILocals.Remove(other);
-                    _locales.Remove(other);
+                    _loaded.Remove(other);
                 }
             }
         }
@@ -70,8 +65,7 @@ public class I18N
     public void ReInitLang()
     {
         AvailableLang = Directory.GetFiles(_folder, "*.json").Select(Path.GetFileNameWithoutExtension).Order().ToList()!;
-        _webUILocals.Clear();
-        _locales.Clear();
+        _loaded.Clear();
         CurrLang = _currLang;
     }
 
