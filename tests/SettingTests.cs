@@ -63,6 +63,28 @@ public class SettingTests
         Assert.Contains("偏好", ModHost.Layout(page).Markup);
     }
 
+    [Fact]
+    public void CheckUpdateOpensTheModsPageInTheBrowser()
+    {
+        using var host = new ModHost();
+        var opened = Path.Combine(host.Folder, "opened.txt");
+        var script = Path.Combine(host.Folder, "xdg-open");
+        File.WriteAllText(script, $"#!/bin/sh\necho \"$@\" > '{opened}'\n");
+        File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        var path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", $"{host.Folder}:{path}");
+        try
+        {
+            ModHost.Click(host.Open<SettingPage>(), host.I18N.WebUILocal.CheckUpdate);
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(opened) && File.ReadAllText(opened).Trim().EndsWith("#versions"), 10000));
+            Assert.Equal("https://forge.sp-tarkov.com/mod/2341/raidrecord#versions", File.ReadAllText(opened).Trim());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+    }
+
     [Theory]
     [InlineData(true, "偏好")]
     [InlineData(false, "设置")]
