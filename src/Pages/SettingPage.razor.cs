@@ -25,9 +25,9 @@ namespace RaidRecord.WebUI.Pages
             get { return _local; }
             set
             {
-                // Ignores empty values, languages not in I18N.AvailableLang, and the language
-                // already active, so _local keeps the last accepted pick.
-                if (string.IsNullOrEmpty(value) || !I18N.AvailableLang.Contains(value) || I18N.CurrLang == value)
+                // Ignores empty values and languages not in I18N.AvailableLang, so _local keeps the
+                // last accepted pick.
+                if (string.IsNullOrEmpty(value) || !I18N.AvailableLang.Contains(value))
                 {
                     return;
                 }
