@@ -3,6 +3,7 @@ using RaidRecord.Core.Locals;
 using RaidRecord.Core.Services;
 using MudBlazor;
 using Microsoft.AspNetCore.Components;
+using SPTarkov.Server.Core.Models.Eft.ItemEvent;
 
 namespace RaidRecord.WebUI.Widgets;
 
@@ -20,10 +21,10 @@ public partial class ClaimCompensationWidget
     {
         // Only the net difference moves money. For example, GetRub 500 and RemoveRub 200 send 300
         // rub, while 200 and 500 charge 300 rub.
-        var num = GetRub - RemoveRub;
-        var num2 = Math.Abs(num);
+        var net = GetRub - RemoveRub;
+        var amount = Math.Abs(net);
         var text = "";
-        List<SPTarkov.Server.Core.Models.Eft.ItemEvent.Warning> list = null;
+        List<Warning> warnings = null;
         var pmcData = DataGetter.GetPmcData(WebDataContext.CurrAccount);
         if (pmcData == null)
         {
@@ -33,22 +34,22 @@ public partial class ClaimCompensationWidget
 
         // A net below 1e-9 counts as zero, so nothing is sent or charged, and the snackbar below
         // shows an empty text.
-        if (num2 > 1e-9)
-            if (num >= 0)
+        if (amount > 1e-9)
+            if (net >= 0)
             {
-                text = $"{I18N.WebUILocal.ReceivedThroughClaims}: {num2}rub";
-                list = ModMailService.SendMoney(WebDataContext.CurrAccount, text, num2);
+                text = $"{I18N.WebUILocal.ReceivedThroughClaims}: {amount}rub";
+                warnings = ModMailService.SendMoney(WebDataContext.CurrAccount, text, amount);
             }
             else
             {
-                text = $"{I18N.WebUILocal.ConsumedThroughClaims}: {num2}rub";
+                text = $"{I18N.WebUILocal.ConsumedThroughClaims}: {amount}rub";
                 // Payment takes a whole amount, so Convert.ToInt64 rounds the net to the nearest
                 // integer, with halves going to the even neighbour.
-                list = ModMailService.Payment(WebDataContext.CurrAccount, Convert.ToInt64(num2), pmcData);
+                warnings = ModMailService.Payment(WebDataContext.CurrAccount, Convert.ToInt64(amount), pmcData);
             }
 
         Snackbar.Add(text);
-        if (list?.Count > 0) ModConfig.Warn(string.Join(", ", list));
+        if (warnings?.Count > 0) ModConfig.Warn(string.Join(", ", warnings));
         // Both inputs are reset even when there was nothing to pay, so the fields start at zero
         // for the next claim.
         GetRub = 0;
