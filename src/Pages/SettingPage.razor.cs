@@ -99,27 +99,25 @@ namespace RaidRecord.WebUI.Pages
         protected void FixAllArchive()
         {
             // Assumes CurrAccount holds a non-empty id; OnInitialized redirects otherwise.
-            var _accountId = (MongoId)WebData.CurrAccount;
-            var _record = RecordManager.GetRecord(_accountId);
-            string _str = string.Empty;
-            foreach (var record in _record.Records)
+            var accountId = (MongoId)WebData.CurrAccount;
+            var combatRecord = RecordManager.GetRecord(accountId);
+            string report = string.Empty;
+            foreach (var record in combatRecord.Records)
             {
                 if (record.Archive != null)
                 {
-                    (long, long) _result = RaidUtil.ReCalculateArchive(record.Archive);
-                    long _combatLoss = _result.Item1;
-                    long _grossProfit = _result.Item2;
-                    // The results are whole numbers, so this passes for any nonzero value. For
-                    // example, (0, 0) is skipped and (-1, 0) is listed.
-                    if (Math.Abs(_combatLoss) > 1e-9 || Math.Abs(_grossProfit) > 1e-9)
+                    var (combatLoss, grossProfit) = RaidUtil.ReCalculateArchive(record.Archive);
+                    // Only archives whose values moved are listed. For example, (0, 0) is skipped
+                    // and (-1, 0) is listed.
+                    if (combatLoss != 0 || grossProfit != 0)
                     {
-                        _str += $"{record.Archive.ServerId} {I18N.WebUILocal.CombatLoss}: {_combatLoss:+0.00;-0.00;0.00}  {I18N.WebUILocal.GrossProfit}: {_grossProfit:+0.00;-0.00;0.00}\n";
+                        report += $"{record.Archive.ServerId} {I18N.WebUILocal.CombatLoss}: {combatLoss:+0.00;-0.00;0.00}  {I18N.WebUILocal.GrossProfit}: {grossProfit:+0.00;-0.00;0.00}\n";
                     }
                 }
             }
             // Saved once after all archives are recalculated, not once per record.
-            RecordManager.SaveEFTRecord(_accountId);
-            Snackbar.Add(I18N.WebUILocal.FixAllArchiveCompleted + ": " + _str);
+            RecordManager.SaveEFTRecord(accountId);
+            Snackbar.Add(I18N.WebUILocal.FixAllArchiveCompleted + ": " + report);
         }
         protected void CheckUpdate()
         {
