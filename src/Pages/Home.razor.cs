@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Microsoft.AspNetCore.Components;
@@ -42,11 +43,10 @@ public class Home : ComponentBase
     /// </summary>
     private string GetName(MongoId session)
     {
-        var data = LauncherController.Find(session);
-        return data is not null ? data.Username ?? "" : String.Empty;
+        return LauncherController.Find(session)?.Username ?? string.Empty;
     }
 
-    private System.Collections.ObjectModel.ReadOnlySet<MongoId> AccountAllExist => DataGetter.GetAllAccounts();
+    private ReadOnlySet<MongoId> AccountAllExist => DataGetter.GetAllAccounts();
 
     /// <summary>
     /// Returns null for an invalid id, or when loading the profile throws. The failure is logged as
@@ -59,7 +59,7 @@ public class Home : ComponentBase
         {
             try
             {
-                data = SaveServer.GetProfile((MongoId)WebData.CurrAccount);
+                data = SaveServer.GetProfile(WebData.CurrAccount);
             }
             catch (Exception e)
             {
@@ -79,22 +79,21 @@ public class Home : ComponentBase
         }
         // This picks the account with the most saved raids. The strict comparison keeps the first
         // account found when counts tie.
-        var lastAccount = new MongoId?();
+        MongoId? lastAccount = null;
         var lastNumber = 0;
         foreach (var account in AccountAllExist)
         {
-            var number = DataGetter.GetArchivesBySession((string)account).Count();
+            var number = DataGetter.GetArchivesBySession(account).Count;
             if (number > lastNumber)
             {
                 lastNumber = number;
                 lastAccount = account;
             }
         }
-        // A null nullable formats as an empty string. If no account has any raids, nothing is
-        // preselected.
-        if (!string.IsNullOrEmpty(lastAccount.ToString()))
+        // If no account has any raids, nothing is preselected.
+        if (lastAccount.HasValue)
         {
-            WebData.CurrAccount = $"{lastAccount}";
+            WebData.CurrAccount = lastAccount.Value;
         }
     }
 
@@ -106,7 +105,7 @@ public class Home : ComponentBase
         builder.OpenComponent<MudSelect<string>>(1);
         builder.AddComponentParameter(2, "Style", "width: auto");
         builder.AddComponentParameter(3, "Label", I18N.WebUILocal.ChoiceProfile);
-        builder.AddComponentParameter(4, "Color", MudBlazor.Color.Secondary);
+        builder.AddComponentParameter(4, "Color", Color.Secondary);
         builder.AddComponentParameter(5, "Value", WebData.CurrAccount);
         // The choice is written to the shared context. The next render reloads the profile from
         // it.
@@ -130,7 +129,7 @@ public class Home : ComponentBase
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(item =>
             {
                 // Each item shows the account id followed by the launcher username.
-                item.AddContent(0, (string)account);
+                item.AddContent(0, account);
                 item.AddContent(1, " ");
                 item.AddContent(2, GetName(account));
             }));
