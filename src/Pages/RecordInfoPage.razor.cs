@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using MudBlazor;
 using RaidRecord.Core.Configs;
 using RaidRecord.Core.Locals;
 using RaidRecord.Core.Models.Services;
@@ -57,7 +58,7 @@ public partial class RecordInfoPage : ComponentBase
             ModConfig.Warn($"创建索引 {index} 对局详情失败: {ex.Message}");
         }
     }
-    public required MudBlazor.MudMessageBox MudMessageBox;
+    public MudMessageBox MudMessageBox;
     private async Task OnAddTab()
         => await MudMessageBox.ShowAsync();
     /// <summary>
@@ -65,6 +66,6 @@ public partial class RecordInfoPage : ComponentBase
     /// exact "Index {n}" form built in the markup; changing that format stops tabs from being
     /// removed.
     /// </summary>
-    private void OnCloseTab(MudBlazor.MudTabPanel panel)
+    private void OnCloseTab(MudTabPanel panel)
         => WebData.LookingServerIds.RemoveWhere(ai => ai.Index.ToString() == panel.Text?.Replace("Index ", ""));
 }

@@ -3,6 +3,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using RaidRecord.Core.Locals;
+using SPTarkov.Server.Core.Models.Eft.Common;
+using SPTarkov.Server.Core.Models.Eft.Profile;
 namespace RaidRecord.WebUI.Widgets.Cards;
 
 /// <summary>
@@ -14,7 +16,7 @@ public class BotProfileInfoCard : ComponentBase
 
     [Inject] private I18N I18N { get; set; }
 
-    [Parameter] public SPTarkov.Server.Core.Models.Eft.Profile.SptProfile SptProfile { get; set; }
+    [Parameter] public SptProfile SptProfile { get; set; }
 
     [Parameter] public string Style { get; set; }
 
@@ -22,9 +24,9 @@ public class BotProfileInfoCard : ComponentBase
     /// Both shortcuts yield null when the profile or its character data is missing. The info lines
     /// then render with empty values instead of throwing.
     /// </summary>
-    private SPTarkov.Server.Core.Models.Eft.Common.PmcData PmcData => SptProfile?.CharacterData?.PmcData;
+    private PmcData PmcData => SptProfile?.CharacterData?.PmcData;
 
-    private SPTarkov.Server.Core.Models.Eft.Common.PmcData ScavData => SptProfile?.CharacterData?.ScavData;
+    private PmcData ScavData => SptProfile?.CharacterData?.ScavData;
 
     private bool _botInfoShowAll = false;
 
@@ -102,7 +104,7 @@ public class BotProfileInfoCard : ComponentBase
     /// <summary>
     /// A null data argument is accepted. Every line then shows its label with an empty value.
     /// </summary>
-    private void AddInfoLines(RenderTreeBuilder builder, SPTarkov.Server.Core.Models.Eft.Common.PmcData data)
+    private void AddInfoLines(RenderTreeBuilder builder, PmcData data)
     {
         AddIndentedLine(builder, I18N.WebUILocal.Nickname, data?.Info?.Nickname);
         AddIndentedLine(builder, I18N.WebUILocal.LowerNickname, data?.Info?.LowerNickname);
