@@ -21,7 +21,7 @@ public partial class ItemsShowWidget
     private readonly List<MongoId> _remove = new();
     private readonly HashSet<MongoId> _removeSet = new();
 
-    private bool _initEd;
+    private bool _initialized;
     private bool _showAdd = true;
     private bool _showChange = true;
     private bool _showRemove = true;
@@ -76,12 +76,12 @@ public partial class ItemsShowWidget
 
     protected override async Task OnInitializedAsync()
     {
-        if (!_initEd)
+        if (!_initialized)
         {
             // The loading bar shows for InitDelay milliseconds before the table appears; the delay
             // only runs once per component instance.
             await Task.Delay(InitDelay);
-            _initEd = true;
+            _initialized = true;
         }
 
         RaidUtil.UpdateItemsChanged(_add, _remove, _change, Archive.ItemsTakeIn, Archive.ItemsTakeOut);
