@@ -16,6 +16,6 @@ namespace RaidRecord.WebUI
         /// <summary>
         /// A set, so opening the same record twice keeps one entry.
         /// </summary>
-        public readonly HashSet<ArchiveIndexed> LookingServerIds = [];
+        public readonly HashSet<ArchiveIndexed> LookingArchives = [];
     }
 }

@@ -47,7 +47,7 @@ public class RecordTests(ITestOutputHelper output)
         await list.InvokeAsync(() => list.Instance.LookDetails(raid));
         await list.InvokeAsync(() => list.Instance.LookDetails(raid));
         Assert.Equal(["已为对局 1 (675a1b2c3d4e5f6071829402) 打开详情标签", "对局 1 (675a1b2c3d4e5f6071829402) 的详情标签已经打开"], host.Snackbars);
-        Assert.Single(host.Get<WebDataContext>().LookingServerIds);
+        Assert.Single(host.Get<WebDataContext>().LookingArchives);
         Assert.Equal("http://localhost/", host.Get<NavigationManager>().Uri);
 
         await list.InvokeAsync(() => list.FindComponent<MudSwitch<bool>>().Instance.ValueChanged.InvokeAsync(true));
@@ -59,7 +59,7 @@ public class RecordTests(ITestOutputHelper output)
     public async Task InfoShowsATabARaidAddsOneByIndexAndClosesIt()
     {
         using var host = new ModHost();
-        host.Get<WebDataContext>().LookingServerIds.Add(new(host.Get<DataGetterService>().GetArchiveWithIndex(0, ModHost.Lena), 0));
+        host.Get<WebDataContext>().LookingArchives.Add(new(host.Get<DataGetterService>().GetArchiveWithIndex(0, ModHost.Lena), 0));
         var info = host.Open<RecordInfoPage>();
         Assert.Contains("海关", info.Markup);
         Assert.Contains("Shadow", info.Markup);

@@ -51,7 +51,7 @@ public partial class RecordInfoPage : ComponentBase
             // Failures are logged and no tab is added, so a bad index leaves the open tabs
             // unchanged.
             var archive = DataGetter.GetArchiveWithIndex(index, WebData.CurrAccount!);
-            WebData.LookingServerIds.Add(new(archive, index));
+            WebData.LookingArchives.Add(new(archive, index));
         }
         catch (Exception ex)
         {
@@ -67,5 +67,5 @@ public partial class RecordInfoPage : ComponentBase
     /// removed.
     /// </summary>
     private void OnCloseTab(MudTabPanel panel)
-        => WebData.LookingServerIds.RemoveWhere(ai => ai.Index.ToString() == panel.Text?.Replace("Index ", ""));
+        => WebData.LookingArchives.RemoveWhere(ai => ai.Index.ToString() == panel.Text?.Replace("Index ", ""));
 }

@@ -58,7 +58,7 @@ namespace RaidRecord.WebUI.Pages
             {
                 // Add returning false means this archive already has an info tab, so no duplicate
                 // tab is opened and no navigation happens.
-                if (WebData.LookingServerIds.Add(archiveIndexed))
+                if (WebData.LookingArchives.Add(archiveIndexed))
                 {
                     Snackbar.Add(I18N.DumpFormatStrLocal(I18N.WebUILocal.AddInfoTabSuccess, (archiveIndexed.Index, archiveIndexed.Archive.ServerId)));
                     if (_jump2DetailPage)
