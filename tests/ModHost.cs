@@ -41,6 +41,9 @@ public class ModHost : BunitContext, IDisposable
             if (!bunits.Contains(service.ServiceType)) Services.Add(service);
         }
         JSInterop.Mode = JSRuntimeMode.Loose;
+        // A page with several raid tabs renders hundreds of times; on a busy machine that takes
+        // longer than bUnit's default second.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
     }
 
     /// <summary>MudBlazor's services can only be disposed of asynchronously.</summary>
