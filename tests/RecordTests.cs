@@ -5,11 +5,10 @@ using RaidRecord.Core.Services;
 using RaidRecord.WebUI;
 using RaidRecord.WebUI.Pages;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace RaidRecord.Tests;
 
-public class RecordTests(ITestOutputHelper output)
+public class RecordTests
 {
     [Fact]
     public async Task HomeListsTheAccountsAndPicksTheOneWithMostRaids()
