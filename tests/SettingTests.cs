@@ -23,7 +23,7 @@ public class SettingTests
         await Set<MudNumericField<long>>(page, _ => true, 5000L);
         ModHost.Click(page, host.I18N.WebUILocal.SaveConfigChange);
 
-        Assert.Contains("设置已保存（语言：en）", host.Snackbars);
+        Assert.Contains(host.Snackbars, s => s is "设置已保存（语言：en）" or "Settings saved (language: en)");
         Assert.Contains("\"PriceCacheUpdateMinTime\": 5000", host.ReadFile("config/config.json"));
         Assert.Contains("\"Local\": \"en\"", host.ReadFile("config/config.json"));
         Assert.True(SpinWait.SpinUntil(() => host.I18N.CurrLang == "en", 10000));
