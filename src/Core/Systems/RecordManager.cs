@@ -34,8 +34,9 @@ public class RecordManager(ModConfig modConfig, SaveServer saveServer)
 
     public void SaveEFTRecord(MongoId accountId)
     {
-        Directory.CreateDirectory(Path.GetDirectoryName(RecordPath(accountId))!);
-        File.WriteAllText(RecordPath(accountId), JsonSerializer.Serialize(GetRecord(accountId), ModConfig.Json));
+        var path = RecordPath(accountId);
+        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+        File.WriteAllText(path, JsonSerializer.Serialize(GetRecord(accountId), ModConfig.Json));
     }
 
     /// <summary>The PMC or Scav character whose id that is, or null.</summary>
