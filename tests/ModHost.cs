@@ -59,8 +59,9 @@ public class ModHost : BunitContext, IDisposable
         return Render<T>();
     }
 
+    /// <summary>Clicks the button and waits until the click has run.</summary>
     public static void Click(IRenderedComponent<IComponent> cut, string text)
-        => cut.FindAll("button").First(button => button.TextContent.Trim() == text).Click();
+        => cut.FindAll("button").First(button => button.TextContent.Trim() == text).ClickAsync(new()).GetAwaiter().GetResult();
 
     /// <summary>The page's layout, rendered again.</summary>
     public static IRenderedComponent<MainLayout> Layout(IRenderedComponent<IComponent> page)
